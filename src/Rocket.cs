@@ -169,7 +169,7 @@ public class Rocket : MonoBehaviour
         _rigidbody2D.isKinematic = true;
         _mainTransform = transform.FindChild("Main");
         _controlType = GameDataManager.ShareManager.getControlType();
-        if (_controlType == GameDataManager.ControlType.Click)
+        if (_controlType == GameDataManager.ControlType.Rotate)
         {
             rotateManager.onRotateStart = _onRotateStart;
             rotateManager.onRotating = _onRotating;

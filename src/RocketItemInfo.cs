@@ -9,6 +9,7 @@ public enum RocketItemType
 	Pusher,
 	Empennage,
 	Robot,
+	Tyre,
 	None
 }
 
