@@ -17,6 +17,8 @@ public static partial class Scenes
         foreach (var path in clips) EngineHost.resources[path] = new AudioClip(path);
         EngineHost.scenes["MenuScene"] = MenuScene;
         EngineHost.scenes["FinishScene"] = FinishScene;
+        RegisterRocketParts();
+        RegisterWorld();
         RegisterGame();
         RegisterCenter();
     }
