@@ -31,12 +31,14 @@ public static class Play
     }
 
     /// <summary>What the game printed while the commands ran.</summary>
-    public static string Printed(params string[] commands)
+    public static string Printed(params string[] commands) => Printed(() => Run(commands));
+
+    public static string Printed(Action act)
     {
         var before = Console.Out;
         var text = new StringWriter();
         Console.SetOut(text);
-        try { Run(commands); }
+        try { act(); }
         finally { Console.SetOut(before); }
         return text.ToString();
     }
