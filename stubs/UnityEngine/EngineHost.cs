@@ -135,7 +135,7 @@ namespace UnityEngine
         static void Broadcast(string name, params object[] args)
         {
             foreach (var c in Live<MonoBehaviour>())
-                if (!c.started) { c.started = true; Send(c, "Start"); }
+                if (!c.started && Live(c)) { c.started = true; Send(c, "Start"); }
             foreach (var c in Live<MonoBehaviour>()) if (c.started && Live(c)) Send(c, name, args);
         }
 
