@@ -28,7 +28,7 @@ public class DiamondPrize : Prize
 		base.OnBecameVisible();
 		// The counter is static and never reset here, so it spans all scenes.
 		ShowCreateCount ++;
-		if (ShowCreateCount >= 3){
+		if (ShowCreateCount > 3){
 			_renderer.enabled = false;
 			Destroy(gameObject);
 		}

@@ -1,8 +1,10 @@
 // Stand-in for the Unity engine: 2D physics. Bodies move under gravity and forces each fixed
-// step; box colliders that touch send trigger or collision messages; a body is stopped by a
-// collider that has no body (no bounce).
+// step; box colliders that touch send trigger or collision messages, once a step for each pair of
+// shapes (a body's child colliders count for the body); a body is stopped by a collider that has
+// no body (no bounce).
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -32,9 +34,10 @@ namespace UnityEngine
         {
             if (!isKinematic)
             {
-                velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
+                float m = mass < 0.0001f ? 0.0001f : mass; // the engine keeps a body's mass at 0.0001 or more
+                velocity += (Physics2D.gravity * gravityScale + force / m) * dt;
                 velocity *= 1 / (1 + drag * dt);
-                angularVelocity += torque / mass * dt;
+                angularVelocity += torque / m * dt;
                 angularVelocity *= 1 / (1 + angularDrag * dt);
                 transform.position += (Vector3)(velocity * dt);
                 if (angularVelocity != 0) rotation += angularVelocity * dt;
@@ -71,7 +74,14 @@ namespace UnityEngine
     public static class Physics2D
     {
         public static Vector2 gravity => new Vector2(0, -9.81f);
-        internal static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
+        // Touching pairs of shapes: a body with all its colliders is one shape, a collider without a body another.
+        internal static readonly HashSet<(Object, Object)> contacts = new HashSet<(Object, Object)>();
+
+        static (Object, Object) Pair(Collider2D a, Collider2D b)
+        {
+            Object x = a.body != null ? a.body : a, y = b.body != null ? b.body : b;
+            return RuntimeHelpers.GetHashCode(x) < RuntimeHelpers.GetHashCode(y) ? (x, y) : (y, x);
+        }
 
         static Rigidbody2D BodyOf(Transform t)
         {
@@ -86,14 +96,13 @@ namespace UnityEngine
                 b.Step(Time.fixedDeltaTime);
             var colliders = EngineHost.Live<Collider2D>().ToArray();
             foreach (var c in colliders) c.body = BodyOf(c.transform);
-            var touching = new HashSet<(Collider2D, Collider2D)>();
+            var touching = new HashSet<(Object, Object)>();
             for (int i = 0; i < colliders.Length; i++)
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if (a.body == b.body || !Overlap(a, b, out Vector2 push)) continue;
-                    touching.Add((a, b));
-                    bool entered = !contacts.Contains((a, b));
+                    if (a.body == b.body || !Overlap(a, b, out Vector2 push) || !touching.Add(Pair(a, b))) continue;
+                    bool entered = !contacts.Contains(Pair(a, b));
                     if (a.isTrigger || b.isTrigger)
                     {
                         string message = entered ? "OnTriggerEnter2D" : "OnTriggerStay2D";
