@@ -59,7 +59,7 @@ public static class Commands
         if (g.GetComponent<EventTrigger>() is EventTrigger t) t.pointerClick.Invoke(data);
     }
 
-    /// <summary>The scene's name, then each active object that shows something, and the camera.</summary>
+    /// <summary>The scene's name, then each active object that shows something (and the world's zones), and the camera.</summary>
     public static void Show()
     {
         Console.WriteLine("scene " + EngineHost.loadedLevelName);
@@ -74,6 +74,7 @@ public static class Commands
             g.GetComponent<Text>() is Text t ? " \"" + t.text + "\"" : "",
             g.GetComponent<Slider>() is Slider s ? " value " + s.value.ToString("F2") : "",
             g.GetComponent<StateButtonManager>() is StateButtonManager m ? " state " + m.getState() : "",
+            g.GetComponent<CreateZone>() is CreateZone z ? " zone row " + z.row + " col " + z.col : "",
             g.GetComponent<Button>() is Button b && b.enabled || g.GetComponent<EventTrigger>() != null ? " [button]" : "");
         if (what != "") Console.WriteLine("  " + g.name + what);
         for (int i = 0; i < g.transform.childCount; i++) Show(g.transform.GetChild(i).gameObject);
