@@ -162,8 +162,7 @@ namespace UnityEngine
         public static void Frame()
         {
             Time.frameCount++;
-            Time.unscaledDeltaTime = 1f / 60;
-            Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
+            Time.deltaTime = Time.timeScale / 60;
             Time.time += Time.deltaTime;
             fixedClock += Time.deltaTime;
             while (fixedClock >= Time.fixedDeltaTime)

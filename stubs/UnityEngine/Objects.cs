@@ -145,7 +145,6 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
         public Transform FindChild(string n) => children.FirstOrDefault(c => c.name == n);
-        public Transform Find(string n) => FindChild(n);
 
         public void SetParent(Transform p, bool worldPositionStays = true)
         {

@@ -68,7 +68,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject { get; internal set; }
-        public Collider2D collider { get; internal set; }
     }
 
     public static class Physics2D
@@ -112,8 +111,8 @@ namespace UnityEngine
                     }
                     if (entered)
                     {
-                        a.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = (b.body != null ? b.body.gameObject : b.gameObject), collider = b });
-                        b.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = (a.body != null ? a.body.gameObject : a.gameObject), collider = a });
+                        a.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = (b.body != null ? b.body.gameObject : b.gameObject) });
+                        b.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D { gameObject = (a.body != null ? a.body.gameObject : a.gameObject) });
                     }
                     if (b.body == null) Stop(a.body, push);
                     if (a.body == null) Stop(b.body, push * -1);
