@@ -130,7 +130,7 @@ namespace UnityEngine
 
         static bool Live(Component c) => !c.Dead && c.awoken && c.gameObject.activeInHierarchy && (!(c is Behaviour b) || b.enabled);
 
-        internal static IEnumerable<T> Live<T>() where T : Component => components.OfType<T>().Where(Live).ToArray();
+        internal static T[] Live<T>() where T : Component => components.OfType<T>().Where(Live).ToArray();
 
         static void Broadcast(string name, params object[] args)
         {

@@ -71,7 +71,7 @@ namespace UnityEngine
             void Walk(GameObject g)
             {
                 if (!g.activeInHierarchy) return;
-                found.AddRange(g.components.Where(c => !c.destroyed).OfType<T>());
+                found.AddRange(g.GetComponents<T>());
                 foreach (var child in g.transform.children) Walk(child.gameObject);
             }
             Walk(this);

@@ -91,9 +91,9 @@ namespace UnityEngine
 
         internal static void Step()
         {
-            foreach (var b in EngineHost.components.OfType<Rigidbody2D>().Where(b => !b.Dead && !b.gameObject.asset && b.gameObject.activeInHierarchy).ToArray())
+            foreach (var b in EngineHost.Live<Rigidbody2D>())
                 b.Step(Time.fixedDeltaTime);
-            var colliders = EngineHost.Live<Collider2D>().ToArray();
+            var colliders = EngineHost.Live<Collider2D>();
             foreach (var c in colliders) c.body = BodyOf(c.transform);
             var touching = new HashSet<(Object, Object)>();
             for (int i = 0; i < colliders.Length; i++)

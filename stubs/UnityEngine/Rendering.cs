@@ -44,7 +44,7 @@ namespace UnityEngine
         internal static void UpdateVisibility()
         {
             var camera = Camera.main;
-            foreach (var r in EngineHost.components.OfType<Renderer>().Where(r => !r.Dead && r.awoken && r.gameObject.activeInHierarchy).ToArray())
+            foreach (var r in EngineHost.Live<Renderer>())
             {
                 bool visible = r.enabled && camera != null && r.Meets(camera);
                 if (visible == r.isVisible || r.Dead) continue;

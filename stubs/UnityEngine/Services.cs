@@ -71,7 +71,11 @@ namespace UnityEngine
     public static class Resources
     {
         public static Object Load(string path) => EngineHost.resources.TryGetValue(path, out var o) ? o : null;
-        public static Object Load(string path, Type type) => type.IsInstanceOfType(Load(path)) ? Load(path) : null;
+        public static Object Load(string path, Type type)
+        {
+            var o = Load(path);
+            return type.IsInstanceOfType(o) ? o : null;
+        }
     }
 
     public static class Debug
