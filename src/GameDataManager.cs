@@ -155,7 +155,7 @@ public class GameDataManager : MonoBehaviour {
 			string destSqliteDB_path = Application.persistentDataPath+"/game.db";//Target sqlite database path
 			if(!File.Exists(destSqliteDB_path))
 			{
-				string srcSqliteDB_path = Application.streamingAssetsPath  +"/game.db";
+				string srcSqliteDB_path = "file://" + Application.streamingAssetsPath  +"/game.db";
 
 				WWW loadDB = new WWW(srcSqliteDB_path);
 				while(!loadDB.isDone);
@@ -172,7 +172,10 @@ public class GameDataManager : MonoBehaviour {
 				print("File is not exitst");
 				string srcSqliteDB_path = Application.streamingAssetsPath  +"/game.db";
 				print(srcSqliteDB_path);
-				File.Copy(srcSqliteDB_path,destSqliteDB_path,true);
+				// Streaming assets lie inside the compressed package, which only WWW can read.
+				WWW loadDB = new WWW(srcSqliteDB_path);
+				while(!loadDB.isDone);
+				File.WriteAllBytes(destSqliteDB_path,loadDB.bytes);
 				if(!File.Exists(destSqliteDB_path))
 				{
 					print("Copy erro");

@@ -35,7 +35,7 @@ public class GivePrize : Prize
 
         ShowCreateCount += 1;
 
-        if(ShowCreateCount >= 2)
+        if(ShowCreateCount > 2)
         {
             _renderer.enabled = false;
             Destroy(this.gameObject);

@@ -334,7 +334,7 @@ public class Rocket : MonoBehaviour
         {
             _hp = _totalHp;
         }
-        if (_hp < 0f)
+        if (_hp <= 0f)
         {
             _hp = 0;
             _onHPChange();

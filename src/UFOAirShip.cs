@@ -42,7 +42,7 @@ public class UFOAirShip : MonoBehaviour
 				break;
 			}
 		}
-		Destroy(gameObject);
+		Destroy(transform.parent.gameObject);
 	}
 
 

@@ -81,6 +81,15 @@ public class WorldTests
     }
 
     [Fact]
+    public void TwoGiftsAreShownAFlightAtMost()
+    {
+        Start();
+        var gifts = Enumerable.Range(0, 3).Select(i => Beside(world.prizePrefabs[9], 4, 3 * i - 3)).ToArray();
+        Play.Run("wait 0.2");
+        Assert.Equal(2, gifts.Count(g => g != null));
+    }
+
+    [Fact]
     public void TheGiftStopsTimeAndItsBoxSellsTheNextPartForFiveHundredCoins()
     {
         Start();
@@ -119,6 +128,15 @@ public class WorldTests
     }
 
     [Fact]
+    public void AUFOFarFromTheCameraIsRemovedWithItsBody()
+    {
+        Start();
+        var ufo = Beside(world.airShipsPrefabs[2], 50);
+        Play.Run("wait 0.3");
+        Assert.True(ufo == null);
+    }
+
+    [Fact]
     public void AThunderCloudHitsForTenOnlyWhileItFlashes()
     {
         Start();
@@ -141,6 +159,16 @@ public class WorldTests
         Assert.Equal(RocketItemType.Robot, rocket.getShowRocket().itemType);
         Assert.Equal(1, rocket.transform.FindChild("Main").childCount);
         Assert.Equal(0.5f, rocket.HpPercent);
+    }
+
+    [Fact]
+    public void DamageToExactlyZeroStripsTheRocketThenEndsTheRobotsFlight()
+    {
+        Start();
+        rocket.addHP(-100);
+        Assert.Equal(RocketItemType.Robot, rocket.getShowRocket().itemType);
+        Assert.Equal(0.5f, rocket.HpPercent);
+        Assert.Contains("sound: Sounds/dead", Play.Printed(() => rocket.addHP(-50)));
     }
 
     [Fact]
