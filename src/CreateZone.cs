@@ -53,9 +53,7 @@ public class CreateZone : MonoBehaviour {
 			return Vector3.zero;
 		}
 		
-		// Random.Range with ints excludes the upper bound, so the last free index is never picked;
-		// with one index left, index 0 is still returned.
-		int index = Random.Range(0,_itemIndexs.Count-1);
+		int index = Random.Range(0,_itemIndexs.Count);
 		int itemIndex = _itemIndexs[index];
 		// With isUsing false the cell is only looked at and stays free.
 		if(isUsing){

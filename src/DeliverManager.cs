@@ -66,6 +66,8 @@ public class DeliverManager : MonoBehaviour
 
             //调用MainActiivty类中指定的方法，
             jo.Call("onUnitySend", msg.ToString());
+            jo.Dispose();
+            jc.Dispose();
         }
     }
 
@@ -84,6 +86,8 @@ public class DeliverManager : MonoBehaviour
 
             //调用MainActiivty类中指定的方法，
             jo.Call("onUnitySendMsg", id.ToString(), msg);
+            jo.Dispose();
+            jc.Dispose();
         }
     }
 

@@ -288,8 +288,7 @@ public class GameDataManager : MonoBehaviour {
 			{
 				connection = _connectDB();
 				string sqliteStr = "delete from UsingItems where id=@p0 and type=@p1"; 
-				// These delete readers are never closed.
-				_executeSql(sqliteStr,connection,itemInfos[i].id,itemInfos[i].itemType.ToString());
+				_executeSql(sqliteStr,connection,itemInfos[i].id,itemInfos[i].itemType.ToString()).Close();
 			}
 			
 		}
@@ -337,6 +336,7 @@ public class GameDataManager : MonoBehaviour {
 		{
 			level = reader.GetInt16(reader.GetOrdinal("level"))+1;
 		}
+		reader.Close();
 		
 		sqliteStr = "update TechItems set level=@p0 where id=@p1";
 		reader = _executeSql(sqliteStr,connection,level,itemId);
@@ -389,6 +389,7 @@ public class GameDataManager : MonoBehaviour {
 		{
 			coin = reader.GetInt32(reader.GetOrdinal("coin"));
 		}
+		reader.Close();
 		coin -= value;
 		coin = coin < 0 ? 0 : coin;
 		// Only the row with rowid 1 is written, whichever row was read.
@@ -407,6 +408,7 @@ public class GameDataManager : MonoBehaviour {
 		{
 			coin = reader.GetInt32(reader.GetOrdinal("diamond"));
 		}
+		reader.Close();
 		coin -= value;
 		coin = coin < 0 ? 0 : coin;
 		sqliteStr = "update gameData set diamond=@p0 where rowid=1";

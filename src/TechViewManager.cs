@@ -22,7 +22,7 @@ public class TechViewManager : MonoBehaviour
 
 	public void ShowRandomTechItemHelpText()
 	{
-		int index = Random.Range(0, techItems.Length-1);
+		int index = Random.Range(0, techItems.Length);
 		techItems[index].onClickItemIcon ();
 	}
 

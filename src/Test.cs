@@ -36,6 +36,7 @@ public class Test : MonoBehaviour
 		} else {
 			_count -= 1;
 		}
+		www.Dispose();
 		if (_count == 0) {
 			Debug.Log (System.DateTime.Now.ToString() + ':' + System.DateTime.Now.Millisecond.ToString());
 		}

@@ -120,7 +120,7 @@ namespace UnityEngine
     }
 
     /// <summary>Fetches an http address, or reads a file.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         static readonly HttpClient http = new HttpClient();
         readonly Task<byte[]> task;
@@ -133,12 +133,14 @@ namespace UnityEngine
         public bool isDone => task.IsCompleted;
         public byte[] bytes => task.IsCompletedSuccessfully ? task.Result : new byte[0];
         public string error => task.IsFaulted ? task.Exception.InnerException.Message : null;
+        public void Dispose() { }
     }
 
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         public T GetStatic<T>(string fieldName) => (T)(object)(fieldName == "currentActivity" ? PhoneActivity.current : null);
         public virtual void Call(string methodName, params object[] args) { }
+        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
