@@ -134,7 +134,7 @@ public class CreatorManager : MonoBehaviour {
 					Vector3 pos = new Vector3(c * _zoneSize, r * _zoneSize, 0);
 					GameObject obj = Object.Instantiate(creatorZonePrefab, pos, Quaternion.identity) as GameObject;
 					obj.transform.parent = transform;
-					CreateZone z = obj.GetComponent<CreateZone>() as CreateZone;
+					CreateZone z = obj.GetComponent<CreateZone>();
 					z.row = r;
 					z.col = c;
 					_createZones.Add(z);
@@ -165,7 +165,7 @@ public class CreatorManager : MonoBehaviour {
 				hasCreated = true;
 				// The upper bound is exclusive, so airShipGroups needs at least four entries.
 				int index = UnityEngine.Random.Range(0, 4);
-				GameObject ships = Object.Instantiate(airShipGroups[index]) as GameObject;
+				GameObject ships = Object.Instantiate(airShipGroups[index]);
 				ships.transform.position = zone.transform.position;
 				ships.transform.parent = middleView;
 				zone.AddHoldGameObject(ships);
@@ -204,7 +204,7 @@ public class CreatorManager : MonoBehaviour {
 		yield return null;
 		if (zone != null) {
 			if (zone.transform.position.y < 0.5f * Rocket.FlyTop) {
-				GameObject closeClouds = Object.Instantiate(closeCloudsPrefab) as GameObject;
+				GameObject closeClouds = Object.Instantiate(closeCloudsPrefab);
 				closeClouds.transform.position = zone.transform.position;
 				closeClouds.transform.parent = closeView;
 				zone.AddHoldGameObject(closeClouds);
@@ -215,7 +215,7 @@ public class CreatorManager : MonoBehaviour {
 		yield return null;
 		if (zone != null) {
 			if (zone.transform.position.y < 0.5f * Rocket.FlyTop) {
-				GameObject farClouds = Object.Instantiate(farCloudsPrefab) as GameObject;
+				GameObject farClouds = Object.Instantiate(farCloudsPrefab);
 				farClouds.transform.position = zone.transform.position;
 				farClouds.transform.parent = farView;
 				zone.AddHoldGameObject(farClouds);
@@ -251,7 +251,7 @@ public class CreatorManager : MonoBehaviour {
 		}
 		if (zone.transform.position.y > Rocket.FlyTop * 0.5f) {
 			if (zone.transform.position.y < Rocket.FlyTop * 0.7f) {
-				GameObject obj1 = Object.Instantiate(spacePrefabs[0]) as GameObject;
+				GameObject obj1 = Object.Instantiate(spacePrefabs[0]);
 				obj1.transform.position = zone.transform.position;
 				obj1.transform.parent = farView;
 				zone.AddHoldGameObject(obj1);
@@ -261,7 +261,7 @@ public class CreatorManager : MonoBehaviour {
 		}
 
 		if (zone.transform.position.y > Rocket.FlyTop * 0.7f) {
-			GameObject obj2 = Object.Instantiate(spacePrefabs[1]) as GameObject;
+			GameObject obj2 = Object.Instantiate(spacePrefabs[1]);
 			obj2.transform.position = zone.transform.position;
 			obj2.transform.parent = farView;
 			zone.AddHoldGameObject(obj2);
@@ -279,7 +279,7 @@ public class CreatorManager : MonoBehaviour {
 		}
 		if (zone.transform.position.y > Rocket.FlyTop * 0.5f) {
 			if (zone.transform.position.y < Rocket.FlyTop * 0.7f) {
-				GameObject obj1 = Object.Instantiate(stonesPrefabs[0]) as GameObject;
+				GameObject obj1 = Object.Instantiate(stonesPrefabs[0]);
 				obj1.transform.position = zone.transform.position;
 				obj1.transform.parent = middleView;
 				zone.AddHoldGameObject(obj1);
@@ -289,7 +289,7 @@ public class CreatorManager : MonoBehaviour {
 		}
 		
 		if (zone.transform.position.y > Rocket.FlyTop * 0.7f) {
-			GameObject obj2 = Object.Instantiate(stonesPrefabs[1]) as GameObject;
+			GameObject obj2 = Object.Instantiate(stonesPrefabs[1]);
 			obj2.transform.position = zone.transform.position;
 			obj2.transform.parent = middleView;
 			zone.AddHoldGameObject(obj2);
@@ -350,7 +350,7 @@ public class CreatorManager : MonoBehaviour {
 
 		// Stops early once the zone has no free item slots.
 		for (int i = 0; i < num && zone.getEmptyItemCount() > 0; i++) {
-			GameObject obj = GameObject.Instantiate(preloadPrefab) as GameObject;
+			GameObject obj = GameObject.Instantiate(preloadPrefab);
 			Vector3 pos = zone.getRandomItemPosition(true);
 			// Jitters each item up to 30% of a slot width so the grid isn't visible.
 			pos.x += UnityEngine.Random.Range(-0.3f*width, 0.3f*width);
@@ -377,7 +377,7 @@ public class CreatorManager : MonoBehaviour {
 			return;
 		}
 
-		GameObject obj = Object.Instantiate(acceleratorPrefab) as GameObject;
+		GameObject obj = Object.Instantiate(acceleratorPrefab);
 		obj.transform.position = zone.getRandomItemPosition(true);
 		obj.transform.SetParent(middleView.transform);
 		zone.AddHoldGameObject(obj);
@@ -388,7 +388,7 @@ public class CreatorManager : MonoBehaviour {
 			return;
 		}
 		for (int i = 0; i < 3 && zone.getEmptyItemCount() > 0; i++) {
-			GameObject obj = Object.Instantiate(thunderCloudPrefab) as GameObject;
+			GameObject obj = Object.Instantiate(thunderCloudPrefab);
 			obj.transform.position = zone.getRandomItemPosition(true);
 			obj.transform.SetParent(middleView.transform);
 			zone.AddHoldGameObject(obj);
@@ -400,7 +400,7 @@ public class CreatorManager : MonoBehaviour {
 			return;
 		}
 		for (int i = 0; i < 1 && zone.getEmptyItemCount() > 0; i++) {
-			GameObject obj = Object.Instantiate(holePrefab) as GameObject;
+			GameObject obj = Object.Instantiate(holePrefab);
 			Hole hole = obj.GetComponent<Hole>();
 			// Holes below 0.6 of FlyTop get typeFlag 2; higher ones keep the prefab's value.
 			if (zone.transform.position.y < Rocket.FlyTop * 0.6f) {
@@ -424,7 +424,7 @@ public class CreatorManager : MonoBehaviour {
 
 		float width = zone.itemWidth();
 		for (int i = 0; i < num && zone.getEmptyItemCount() > 0; i++) {
-			GameObject obj = GameObject.Instantiate(preloadPrefab) as GameObject;
+			GameObject obj = GameObject.Instantiate(preloadPrefab);
 			Vector3 pos = zone.getRandomItemPosition(true);
 			pos.x += UnityEngine.Random.Range(-0.3f*width, 0.3f*width);
 			pos.y += UnityEngine.Random.Range(-0.3f*width, 0.3f*width);

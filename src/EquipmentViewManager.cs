@@ -42,7 +42,7 @@ public class EquipmentViewManager : MonoBehaviour
 		for (int i = 0; i < equipmentViews.Length; ++i) {
 			if (i == index) {
 				equipmentViews[i].gameObject.SetActive(true);
-				equipmentTabButtons[i].setState(0x1);
+				equipmentTabButtons[i].setState(1);
 			} else {
 				equipmentViews[i].gameObject.SetActive(false);
 				equipmentTabButtons[i].setState(0);

@@ -14,7 +14,7 @@ public class OilPrize : Prize
 		{
 				base.Awake();
 
-				onGetPrize = new Prize.OnGetPrize(_onGetPrize);
+				onGetPrize = _onGetPrize;
 		}
 
 		private void _onGetPrize(Prize p)

@@ -29,8 +29,8 @@ public class PauseLayerManager : MonoBehaviour
 				// Points at the most recent pause layer; cleared in OnDestroy.
 				_shareManager = this;
 
-				musicBar.onChange = new SliderBar.OnChange(_onChangeMusic);
-				soundBar.onChange = new SliderBar.OnChange(_onChangeSound);
+				musicBar.onChange = _onChangeMusic;
+				soundBar.onChange = _onChangeSound;
 		}
 
 		void OnDestroy()

@@ -35,7 +35,7 @@ public class ResultLayerManager : MonoBehaviour
 		public void onButtonClick()
 		{
 				// The scene changes only once the fade has finished.
-				FadeManager.ShareManager.onFadeEnd = new FadeManager.OnFadeEnd(_toRocketCenterScene);
+				FadeManager.ShareManager.onFadeEnd = _toRocketCenterScene;
 				FadeManager.ShareManager.FadeIn();
 		}
 

@@ -52,7 +52,7 @@ public class Rocket : MonoBehaviour
         }
     }
 
-    public System.Collections.IEnumerator _protectHoldEnumerator;
+    public IEnumerator _protectHoldEnumerator;
 
     private Rigidbody2D _rigidbody2D;
     private SpriteRenderer _renderer;
@@ -219,7 +219,7 @@ public class Rocket : MonoBehaviour
         // Every tenth coin in an unbroken streak spawns a bonus showing the streak length.
         if (_continueGetCoinCount != 0 && _continueGetCoinCount%10 == 0)
         {
-            GameObject o = Instantiate(coinAwardPrefab) as GameObject;
+            GameObject o = Instantiate(coinAwardPrefab);
             o.transform.position = transform.position+new Vector3(0,3,0);
             o.GetComponent<CoinAwakeManager>().Value = _continueGetCoinCount;
         }
