@@ -505,8 +505,7 @@ public class Rocket : MonoBehaviour
     	// Drag is proportional to speed squared, since the velocity direction is scaled by speed
     	// again and by mass.
     	_velocity = Vector2.Distance(Vector2.zero, _rigidbody2D.velocity);
-        float velocityMask = _velocity;
-        Vector2 maskForece = _rigidbody2D.velocity.normalized*velocityMask*_rigidbody2D.mass;
+        Vector2 maskForece = _rigidbody2D.velocity.normalized*_velocity*_rigidbody2D.mass;
         // Z rotation 0 points up, so 90 is added to turn the angle into a thrust direction.
         float angle = (transform.eulerAngles.z + 90) * Mathf.Deg2Rad;
         Vector2 workForece = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
@@ -572,10 +571,9 @@ public class Rocket : MonoBehaviour
 
     void _cameraUpdate()
     {
-        float velocityMask = _velocity;
         Vector3 moveTarget = transform.position + new Vector3(_rigidbody2D.velocity.x * 0.5f, _rigidbody2D.velocity.y * 0.6f,0);
         Vector3 _cameraMoveTarget = Vector3.Lerp(cameraManager.transform.position, moveTarget, 3 * Time.fixedDeltaTime);
-        float scale = velocityMask/10;
+        float scale = _velocity/10;
         scale = scale < 1 ? 1 : scale;
         scale = scale > 1.5f ? 1.5f : scale;
         // Zoom follows speed between 1 and 1.5 (speed 12 gives 1.2), eased slowly to avoid sudden
@@ -720,7 +718,7 @@ public class Rocket : MonoBehaviour
         yield return new WaitForSeconds(5);
         _robotItem.GetComponent<Renderer>().enabled = false;
         _removeRocketItem(_robotItem);
-        GameObject obj = Instantiate(explodePrefab,transform.position,Quaternion.identity) as GameObject;
+        Instantiate(explodePrefab,transform.position,Quaternion.identity);
         SimpleAudioManager.ShareManager.PlayOneShotSound("Sounds/bomb");
         _rigidbody2D.drag = 10;
         yield return new WaitForSeconds(2);

@@ -2,7 +2,6 @@ using UnityEngine;
 
 public class RocketExplode : MonoBehaviour {
 
-	public RocketExplode() {}
 	/// <summary>
 	/// Removes the explosion object when its end is signalled.
 	/// </summary>

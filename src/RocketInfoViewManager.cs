@@ -12,7 +12,6 @@ public class RocketInfoViewManager : MonoBehaviour
     public Text protectValue;
     public Text suctionValue;
 
-	public RocketInfoViewManager() {}
 	static RocketInfoViewManager _manager = null;
     public static RocketInfoViewManager ShareManager
     {

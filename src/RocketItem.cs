@@ -89,7 +89,6 @@ public class RocketItem : MonoBehaviour
 	}
 
 	private void _updateWorkState(bool isWorking){
-		RocketItemType type = itemType;
 		if (isWorking){
 			if (_animator != null)
 				if (!_animator.enabled)

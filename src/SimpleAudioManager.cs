@@ -40,9 +40,8 @@ public class SimpleAudioManager : MonoBehaviour
 	/// </summary>
 	public void PlayMusic(string path, bool isLoop = false)
 	{
-		AudioClip clip = null;
 		// path is relative to a Resources folder and has no file extension.
-		clip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
+		AudioClip clip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
 		musicSource.clip = clip;
 		musicSource.loop = isLoop;
 		musicSource.Play ();
@@ -72,8 +71,7 @@ public class SimpleAudioManager : MonoBehaviour
 	/// </summary>
 	public void PlayOneShotSound(string path)
 	{
-		AudioClip clip = null;
-		clip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
+		AudioClip clip = Resources.Load(path, typeof(AudioClip)) as AudioClip;
 		soundSource.PlayOneShot (clip);
 	}
 
