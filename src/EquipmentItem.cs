@@ -26,11 +26,11 @@ public class EquipmentItem : MonoBehaviour
 		buttonManager.setState(0);
 		coinValue.text = rocketItem.price.ToString();
 		//获取最大id
-		int maxOuNodeId = 0;
+		int maxOwnedId = 0;
 		for (int i = 0;i < hasRocketItems.Count;i++){
 			if (hasRocketItems[i].itemType == rocketItem.itemType)
-				if (hasRocketItems[i].id > maxOuNodeId)
-					maxOuNodeId = hasRocketItems[i].id;
+				if (hasRocketItems[i].id > maxOwnedId)
+					maxOwnedId = hasRocketItems[i].id;
 
 		}
 		bool hasEqiupment = false;
@@ -49,7 +49,7 @@ public class EquipmentItem : MonoBehaviour
 		if (!hasEqiupment){
 			// Unowned parts are locked if unaffordable or if the id skips past the next one after
 			// the highest owned of that type; with none owned only id 1 or lower can be bought.
-			if (rocketItem.price > hasCoin || rocketItem.itemId > maxOuNodeId + 1)
+			if (rocketItem.price > hasCoin || rocketItem.itemId > maxOwnedId + 1)
 				buttonManager.setState(3);
 		}
 

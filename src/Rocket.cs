@@ -431,9 +431,9 @@ public class Rocket : MonoBehaviour
     RocketItem _addRocketItem(RocketItemType itemType, int itemId)
     {
         // Prefab path is built from the lowercase type name and id, such as rocket_body_2.
-        GameObject cube = Instantiate(Resources.Load("Prefabs/RocketItems/rocket_" + itemType.ToString().ToLower() + "_" + itemId)) as GameObject;
-        RocketItem rocketItem = cube.GetComponent<RocketItem>();
-        cube.transform.parent = _mainTransform;
+        GameObject obj = Instantiate(Resources.Load("Prefabs/RocketItems/rocket_" + itemType.ToString().ToLower() + "_" + itemId)) as GameObject;
+        RocketItem rocketItem = obj.GetComponent<RocketItem>();
+        obj.transform.parent = _mainTransform;
         rocketItem.transform.localPosition = new Vector3(rocketItem.offset.x, rocketItem.offset.y, 0);
         _rocketItems.Add(rocketItem);
         rocketItem.onCollision = _onCollision;
@@ -505,20 +505,20 @@ public class Rocket : MonoBehaviour
     	// Drag is proportional to speed squared, since the velocity direction is scaled by speed
     	// again and by mass.
     	_velocity = Vector2.Distance(Vector2.zero, _rigidbody2D.velocity);
-        Vector2 maskForece = _rigidbody2D.velocity.normalized*_velocity*_rigidbody2D.mass;
+        Vector2 dragForce = _rigidbody2D.velocity.normalized*_velocity*_rigidbody2D.mass;
         // Z rotation 0 points up, so 90 is added to turn the angle into a thrust direction.
         float angle = (transform.eulerAngles.z + 90) * Mathf.Deg2Rad;
-        Vector2 workForece = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
+        Vector2 workDirection = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));
         if (_isForceWorking && _isActive)
         {
             // While thrusting, the air-resistance upgrade lowers drag. Without thrust a fixed,
             // smaller drag applies.
-            _rigidbody2D.AddForce(workForece*Time.fixedDeltaTime*_force*_forceScale
-                + maskForece * Time.fixedDeltaTime * -60 * (1 - _valueAirResistanceScale));
+            _rigidbody2D.AddForce(workDirection*Time.fixedDeltaTime*_force*_forceScale
+                + dragForce * Time.fixedDeltaTime * -60 * (1 - _valueAirResistanceScale));
         }
         else
         {
-            _rigidbody2D.AddForce(maskForece*Time.fixedDeltaTime*-20);
+            _rigidbody2D.AddForce(dragForce*Time.fixedDeltaTime*-20);
         }
         // A scale above 1 from boosts decays at 0.5 per second. Below 1, as after a hit or drop,
         // it recovers at 0.7 per second, so from zero it takes about 1.4 seconds.
@@ -572,14 +572,14 @@ public class Rocket : MonoBehaviour
     void _cameraUpdate()
     {
         Vector3 moveTarget = transform.position + new Vector3(_rigidbody2D.velocity.x * 0.5f, _rigidbody2D.velocity.y * 0.6f,0);
-        Vector3 _cameraMoveTarget = Vector3.Lerp(cameraManager.transform.position, moveTarget, 3 * Time.fixedDeltaTime);
+        Vector3 cameraMoveTarget = Vector3.Lerp(cameraManager.transform.position, moveTarget, 3 * Time.fixedDeltaTime);
         float scale = _velocity/10;
         scale = scale < 1 ? 1 : scale;
         scale = scale > 1.5f ? 1.5f : scale;
         // Zoom follows speed between 1 and 1.5 (speed 12 gives 1.2), eased slowly to avoid sudden
         // jumps.
         scale = Mathf.Lerp(cameraManager.CameraScale(), scale, 0.005f);
-        cameraManager.UpdateCamera(new Vector2(_cameraMoveTarget.x, _cameraMoveTarget.y),scale);
+        cameraManager.UpdateCamera(new Vector2(cameraMoveTarget.x, cameraMoveTarget.y),scale);
     }
 
     void _rotateUpdate()
@@ -852,7 +852,7 @@ public class Rocket : MonoBehaviour
     void _updateMainWorkItem()
     {
         RocketItemType[] itemTypes = new RocketItemType[]{ RocketItemType.Robot,RocketItemType.Body,RocketItemType.Tail};
-        int mask = -1;
+        int mainOrder = -1;
         _mainWorkingRocktItem = null;
         for (int i = 0; i < _rocketItems.Count; i++)
         {
@@ -866,9 +866,9 @@ public class Rocket : MonoBehaviour
                 }
             }
             if (order >= 0)
-            if (order > mask)
+            if (order > mainOrder)
             {
-                mask = order;
+                mainOrder = order;
                 _mainWorkingRocktItem = item;
             }
         }
