@@ -45,8 +45,8 @@ public class MainUIManager : MonoBehaviour
 		FadeManager.ShareManager.onFadeEnd = _fadeEnd;
 		_rocket = Rocket.ShareRocket;
 		Countdown.ShareCountDown.onEndCall = _start;
-		// Heights are scaled against a full run of 10000.
-		heightBar.updateMaxHeight((GameDataManager.ShareManager.getMaxHeight()) / 10000f);
+		// Heights are scaled against a full run of Rocket.FlyTop.
+		heightBar.updateMaxHeight(GameDataManager.ShareManager.getMaxHeight() / (float)Rocket.FlyTop);
 	}
 	
 	private void _fadeEnd ()
@@ -83,7 +83,7 @@ public class MainUIManager : MonoBehaviour
 			UpdateOil ((int)(ri.oil * 4), ri.oil / ri.MaxOil);
 		}
 
-		float heightPercent = _rocket.FlyHeight / 10000f;
+		float heightPercent = _rocket.FlyHeight / Rocket.FlyTop;
 		heightBar.update (heightPercent);
 
 		UpdateHeightValue ((int)_rocket.FlyHeight);
