@@ -100,8 +100,10 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Length; j++)
                 {
                     Collider2D a = colliders[i], b = colliders[j];
-                    if (a.body == b.body || !Overlap(a, b, out Vector2 push) || !touching.Add(Pair(a, b))) continue;
-                    bool entered = !contacts.Contains(Pair(a, b));
+                    if (a.body == b.body || !Overlap(a, b, out Vector2 push)) continue;
+                    var pair = Pair(a, b);
+                    if (!touching.Add(pair)) continue;
+                    bool entered = !contacts.Contains(pair);
                     if (a.isTrigger || b.isTrigger)
                     {
                         string message = entered ? "OnTriggerEnter2D" : "OnTriggerStay2D";

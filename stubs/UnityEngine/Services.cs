@@ -50,11 +50,12 @@ namespace UnityEngine
 
         static Dictionary<string, int> Values()
         {
-            if (loadedFrom == File_) return values;
-            loadedFrom = File_;
+            string file = File_;
+            if (loadedFrom == file) return values;
+            loadedFrom = file;
             values.Clear();
-            if (File.Exists(File_))
-                foreach (var line in File.ReadAllLines(File_).Select(l => l.Split('=')))
+            if (File.Exists(file))
+                foreach (var line in File.ReadAllLines(file).Select(l => l.Split('=')))
                     values[line[0]] = int.Parse(line[1]);
             return values;
         }
@@ -64,7 +65,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value)
         {
             Values()[key] = value;
-            File.WriteAllLines(File_, values.Select(p => p.Key + "=" + p.Value));
+            File.WriteAllLines(loadedFrom, values.Select(p => p.Key + "=" + p.Value));
         }
     }
 
