@@ -208,8 +208,11 @@ public class WorldTests
         Assert.NotEmpty(In<ThunderCloud>(world.middleView));
         Assert.NotEmpty(In<AcceleratorManager>(world.middleView));
         Assert.NotEmpty(In<PreLoadManager>(world.middleView));
-        Assert.NotEmpty(In<Prize>(world.transform));
         Assert.NotEmpty(In<PreLoadManager>(world.transform));
+        // Whether a prize lay within reach of the camera is chance, so one lying farther off is loaded on purpose.
+        In<PreLoadManager>(world.transform)[0].detectCameraDistance = 1000;
+        Play.Run("wait 0.2");
+        Assert.NotEmpty(In<Prize>(world.transform));
         Assert.True(world.closeView.childCount > 0 && world.farView.childCount > 0);
         Assert.Empty(In<Hole>(world.middleView));
 
